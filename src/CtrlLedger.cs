@@ -138,12 +138,13 @@ namespace Library
 
         private int Fit(bool across, int index)
         {
+            // Only the cells of that column or row are looked up
             int size = 0;
-            foreach (KeyValuePair<Point, Cell> pair in Cells)
+            Cell cell;
+            for (int i = 1; i <= (across ? Heights.Count : Widths.Count); i++)
             {
-                if ((across ? pair.Key.X : pair.Key.Y) == index)
+                if (Cells.TryGetValue(across ? new Point(index, i) : new Point(i, index), out cell))
                 {
-                    Cell cell = pair.Value;
                     Size text = TextRenderer.MeasureText(cell.Text, cell.Font, Size.Empty, Flags);
                     size = Math.Max(size, across ? text.Width + 2 * cell.PadX : text.Height + 2 * cell.PadY);
                 }
