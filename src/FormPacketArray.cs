@@ -133,17 +133,17 @@ namespace Library
         private void DrawGrid(Packet data)
         {
             string[] id;
-            int max_y, rmax_y, rmin_y;
+            int series_count, rmax_y, rmin_y;
             int i, j, k;
 
-            // Get the row IDs
+            // Get the series names
             id = data.ListArray();
 
-            // Count the rows
-            max_y = id.Length;
+            // Count the series
+            series_count = id.Length;
             // With no series there is nothing to show, and the caller gets an exception rather
             // than an empty dialog.
-            if (max_y == 0)
+            if (series_count == 0)
             {
                 throw new Exception("No arrays");
             }
@@ -154,7 +154,7 @@ namespace Library
             // min_y becomes the lowest index holding a value in any series, and rmax_y the longest
             // series length. Sizes 5 and 8 with first values at 3 and 2 give ages 2 to 7, in six
             // rows.
-            for (i = 0; i < max_y; i++)
+            for (i = 0; i < series_count; i++)
             {
                 k = data.SizeArray(id[i]);
                 for (j = 0; j < k; j++)
@@ -208,10 +208,10 @@ namespace Library
             // Width is fitted only after every cell in the column is written, plus a margin of 12.
             LedgerGrid.XSize(1, LedgerGrid.XAuto(1) + 12);
 
-            // The rows
-            for (i = 0; i < max_y; i++)
+            // The columns
+            for (i = 0; i < series_count; i++)
             {
-                // Row heading
+                // Column heading
                 k = 2 + i;
                 // Series i sits in column 2 + i, with its id in row 1.
                 LedgerGrid.FontSize = 16;
@@ -222,17 +222,17 @@ namespace Library
                 LedgerGrid.FontBold = false;
                 LedgerGrid.CellAlignX = 2;
 
-                // Get the data array for this row
+                // Get the length of this series
                 int dim = data.SizeArray(id[i]);
 
-                // Loop over the data values for this row
+                // Loop over the data values of this series
                 for (j = min_y; j < rmax_y; j++)
                 {   
                     // min_y never exceeds any series' length, so a shorter series stops here
                     // before its index passes the end.
                     if (j == dim) break;
 
-                    // Column of this value
+                    // Row of this value
                     int l = 2 + (j - min_y);
 
                     // Read value
