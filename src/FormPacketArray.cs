@@ -133,7 +133,7 @@ namespace Library
         private void DrawGrid(Packet data)
         {
             string[] id;
-            int series_count, rmax_y, rmin_y;
+            int series_count, rmax_y;
             int i, j, k;
 
             // Get the series names
