@@ -64,7 +64,7 @@ namespace Library
             SuspendLayout();
             
             // PushClose
-            PushClose.Anchor = ((AnchorStyles)(AnchorStyles.Bottom));
+            PushClose.Anchor = AnchorStyles.Bottom;
             PushClose.DialogResult = DialogResult.OK;
             PushClose.Location = new System.Drawing.Point(120, 220);
             PushClose.Name = "PushClose";
@@ -76,8 +76,8 @@ namespace Library
             // TextDebug
             TextDebug.AcceptsReturn = true;
             TextDebug.AcceptsTab = true;
-            TextDebug.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right)));
-            TextDebug.Font = new System.Drawing.Font("Courier New", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            TextDebug.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            TextDebug.Font = new System.Drawing.Font("Courier New", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             TextDebug.Location = new System.Drawing.Point(4, 4);
             TextDebug.MaxLength = 65535;
             TextDebug.Multiline = true;

@@ -55,7 +55,7 @@ namespace Library
             this.SuspendLayout();
 
             // PushClose
-            PushClose.Anchor = ((AnchorStyles)(AnchorStyles.Bottom));
+            PushClose.Anchor = AnchorStyles.Bottom;
             PushClose.DialogResult = DialogResult.OK;
             PushClose.Location = new System.Drawing.Point(78, 157);
             PushClose.Name = "PushClose";
@@ -64,7 +64,7 @@ namespace Library
             PushClose.Text = "Close";
 
             // LedgerGrid
-            LedgerGrid.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right)));
+            LedgerGrid.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             LedgerGrid.AutoSelect = Library.LedgerAutoSelect.None;
             LedgerGrid.CanScrollH = false;
             LedgerGrid.CanScrollV = true;
