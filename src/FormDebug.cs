@@ -29,13 +29,10 @@ namespace Library
             //
             InitializeComponent();
 
-            AssemblyInfo InfoObj;
-
             // Initialization filename
-            InfoObj = new AssemblyInfo();
             // Settings file holding this dialog's saved window state; it is read on load and
             // rewritten on close.
-            IName = InfoObj.RPath + "LibFormDebug.Init";
+            IName = new AssemblyInfo().RPath + "LibFormDebug.Init";
 
             Init = new InitFile();
             TheSizer = new Sizer(this);
